@@ -1,0 +1,9 @@
+using AdaptiveImages.Providers;
+
+namespace AdaptiveImages.Cumulus
+{
+    public class CumulusProviderOption : ImageProviderOption
+    {
+        public string View { get; set; }
+    }
+}

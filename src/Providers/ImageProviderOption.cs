@@ -1,0 +1,6 @@
+namespace AdaptiveImages.Providers
+{
+    public abstract class ImageProviderOption
+    {
+    }
+}
