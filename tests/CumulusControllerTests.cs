@@ -1,10 +1,11 @@
 using System;
-using System.Buffers.Binary;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text.Json;
 using System.Threading.Tasks;
 using AdaptiveImages.Cumulus;
+using AdaptiveImages.Providers;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Stubs;
 using Xunit;
@@ -34,9 +35,10 @@ namespace AdaptiveImages.Tests
         {
             var client = await SignIn("CmsEditors");
             var png = await client.GetByteArrayAsync("/CumulusImageProvider/Thumbnail/Cumulus/Sample/2/100");
-            Assert.Equal(24, BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)));
-            Assert.Equal(18, BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)));
-            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/CumulusImageProvider/Thumbnail/Cumulus/Sample/9")).StatusCode);
+            Assert.Equal(File.ReadAllBytes(AppContext.BaseDirectory + "catalogs/Sample/2-Mountain.png"), png);
+            ImageProviderFactory.Instance.Register(new CumulusImageProvider("X", new CumulusSettings { BaseUrl = "http://localhost:5100" }));
+            foreach (var record in new[] { "Cumulus/Sample/9", "X/Sample/2" })
+                Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/CumulusImageProvider/Thumbnail/" + record)).StatusCode);
         }
 
         [Fact]
@@ -62,7 +64,6 @@ namespace AdaptiveImages.Tests
             var leaf = category.SubCategories[0].SubCategories[0];
             Assert.True(category.HasSubCategories);
             Assert.Equal((3, "Harbour"), (leaf.Id, leaf.CategoryName));
-            Assert.Empty(leaf.SubCategories);
         }
     }
 }

@@ -16,8 +16,8 @@ namespace AdaptiveImages.Controllers
     [Route("CumulusImageProvider")]
     public class CumulusController : Controller
     {
-        static CumulusClient _client;
-        static CumulusUrlBuilder _urlBuilder;
+        CumulusClient _client;
+        CumulusUrlBuilder _urlBuilder;
 
         void EnsureInitialized(string imageProviderName)
         {

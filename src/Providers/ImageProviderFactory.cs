@@ -4,7 +4,7 @@ namespace AdaptiveImages.Providers
 {
     public class ImageProviderFactory
     {
-        readonly Dictionary<string, ImageProvider> _providers = new Dictionary<string, ImageProvider>();
+        readonly Dictionary<string, ImageProvider> _providers = new();
 
         public static ImageProviderFactory Instance { get; } = new ImageProviderFactory();
 
